@@ -1,0 +1,11 @@
+using Selvovan.Logging.Abstractions;
+namespace Selvovan.Logging.Providers
+{
+    /// <summary>
+    /// Provider whose loggers discard everything.
+    /// </summary>
+    public class NullLoggerProvider : ILoggerProvider
+    {
+        ILevelLogger ILoggerProvider.Create(string label) => null;
+    }
+}

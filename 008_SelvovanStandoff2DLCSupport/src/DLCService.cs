@@ -1,0 +1,161 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading;
+using System.Threading.Tasks;
+using Selvovan.Standoff2.DLCSupport.Content;
+using Selvovan.Standoff2.DLCSupport.DLC;
+using Selvovan.Standoff2.DLCSupport.Utils;
+
+namespace Selvovan.Standoff2.DLCSupport
+{
+    /// <summary>
+    /// Downloadable content service that sets up providers once, totals and downloads required
+    /// content, and keeps a map of current instances by id.
+    /// </summary>
+    public class DLCService : IDLCService, IContentSource
+    {
+        private readonly List<(IDLCProvider provider, int priority)> _providers;
+        private readonly SceneManagerBoundLifeTimeHolder _sceneLifeTimeHolder;
+
+        private readonly List<IContentEntry> _actualContentEntries;
+        private readonly Dictionary<string, IDLCInstance> _actualDlCInstances;
+        private readonly Dictionary<string, IContentPack<IContentEntry>> _actualContentPacks;
+        private readonly SemaphoreSlim _refreshContentSemaphore;
+
+        private bool _providersInitialized;
+
+        public IReadOnlyCollection<IContentEntry> AllEntries => _actualContentEntries;
+
+        public IContentPack<T> For<T>(T entry) where T : IContentEntry
+        {
+            return null;
+        }
+
+        private async Task InitProviders()
+        {
+            // The flag is set before awaiting, so a second caller during setup returns at once
+            // without waiting for the providers to finish Init.
+            if (_providersInitialized)
+            {
+                return;
+            }
+            _providersInitialized = true;
+            await Task.WhenAll(_providers.Select(p => p.provider.Init()));
+        }
+
+        public async Task<ulong> FetchRequiredContentDownloadSize(CancellationToken ct)
+        {
+            await InitProviders();
+            // Ids already seen are skipped, so a package offered by several providers is counted
+            // once, by the first provider in list order.
+            var checkedDlC = new HashSet<string>();
+            ulong totalSize = 0;
+            foreach (var (provider, _) in _providers)
+            {
+                foreach (IDLCInstance dlc in provider.GetAll())
+                {
+                    if (!checkedDlC.Add(dlc.Id))
+                    {
+                        continue;
+                    }
+                    // Sizes are summed one package at a time, not concurrently.
+                    totalSize += await dlc.FetchRequiredDownloadSize(ct);
+                }
+            }
+            return totalSize;
+        }
+
+        public async Task DownloadRequiredContent(CancellationToken ct, IProgress<LoadProgress> progress)
+        {
+            await InitProviders();
+            // A caller may pass null progress; a sink that nobody observes is used instead.
+            progress ??= new Progress<LoadProgress>();
+            var loadProgress = new LoadProgress(null);
+            var downloadedDlCInstances = new List<(IDLCInstance, DownloadState, ulong)>();
+            var checkedDlC = new HashSet<string>();
+            ulong totalSize = 0;
+            foreach (var (provider, _) in _providers)
+            {
+                foreach (var dlc in provider.GetAll())
+                {
+                    if (!checkedDlC.Add(dlc.Id))
+                    {
+                        continue;
+                    }
+                    // Copied into a local so the progress callback adds bytes to the total as it
+                    // stood when this package started. For example, 300 bytes already done plus 50
+                    // reported gives 350.
+                    ulong currentLocalProgress = totalSize;
+                    var downloadProgress = new Progress<ulong>();
+                    downloadProgress.ProgressChanged += (_, bytes) =>
+                    {
+                        loadProgress.Report(currentLocalProgress + bytes);
+                        progress.Report(loadProgress);
+                    };
+                    ulong resultDownloadedSize = await dlc.DownloadRequired(ct, downloadProgress);
+                    downloadedDlCInstances.Add((dlc, DownloadState.Downloaded, resultDownloadedSize));
+                    totalSize += resultDownloadedSize;
+                }
+            }
+        }
+
+        /// <summary>
+        /// Returns the service itself so calls can be chained; the priority is stored alongside the
+        /// provider.
+        /// </summary>
+        public IDLCService AddProvider(IDLCProvider dlcProvider, int priority)
+        {
+            _providers.Add((dlcProvider, priority));
+            return this;
+        }
+
+        public async Task Refresh()
+        {
+            // The semaphore lets only one refresh run at a time; other callers wait their turn.
+            await _refreshContentSemaphore.WaitAsync();
+            try
+            {
+                await RefreshInternal();
+            }
+            finally
+            {
+                _refreshContentSemaphore.Release();
+            }
+        }
+
+        private async Task RefreshInternal()
+        {
+            // Load providers info
+            await InitProviders();
+
+            // Fetch actual things
+            var refreshTasks = new List<Task>();
+            // Every instance from every provider is refreshed in parallel, including ids that
+            // appear more than once.
+            foreach (var (provider, _) in _providers)
+            {
+                foreach (IDLCInstance dlc in provider.GetAll())
+                {
+                    refreshTasks.Add(RefreshActualInfo(dlc));
+                }
+            }
+            await Task.WhenAll(refreshTasks);
+
+            // Update data in IDLCInstance
+            _actualDlCInstances.Clear();
+            // Later providers overwrite earlier ones with the same id, so the last provider in
+            // list order wins here.
+            foreach (var (provider, _) in _providers)
+            foreach (var dlc in provider.GetAll())
+            {
+                _actualDlCInstances[dlc.Id] = dlc;
+            }
+
+            static async Task RefreshActualInfo(IDLCInstance dlc)
+            {
+                await dlc.RefreshActualInfo();
+            }
+        }
+    }
+}
