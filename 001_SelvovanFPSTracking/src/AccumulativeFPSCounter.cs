@@ -14,6 +14,10 @@ namespace Selvovan.FPSTracking {
 
         public int CurrentFPS { get; private set; }
 
+        public AccumulativeFPSCounter(float accumulationTimeFrame) {
+            _accumulationTimeFrame = accumulationTimeFrame;
+        }
+
         public void SampleFrame(float frameTime) {
             _framesCount++;
             _accumulatedTime += frameTime;
@@ -22,12 +26,12 @@ namespace Selvovan.FPSTracking {
             if (timeToSkip < 0) return;
 
             // Share of frames lying past the window end, e.g. 12 frames over 1.2s with a 1s window
-            // gives 12 * (1 - 0.2/1.2) = 10.
-            var newFramesCount = (int)(_framesCount * (1 - timeToSkip / _accumulatedTime));
+            // gives 12 * 0.2/1.2 = 2.
+            var newFramesCount = (int)(_framesCount * (timeToSkip / _accumulatedTime));
             _framesCount -= newFramesCount;
 
-            // Frames left in the closed window divided by its length; with 2 frames and a 1s
-            // window this reads 2.
+            // Frames left in the closed window divided by its length; with 10 frames and a 1s
+            // window this reads 10.
             CurrentFPS = (int)(_framesCount * (1 / _accumulationTimeFrame));
 
             _accumulatedTime = timeToSkip;

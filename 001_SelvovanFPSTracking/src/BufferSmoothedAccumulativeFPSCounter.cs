@@ -9,13 +9,16 @@ namespace Selvovan.FPSTracking {
         private readonly float _accumulationTimeFrame;
 
         private FPSBuffer _fpsBuffer;
+        private readonly int _bufferSize;
 
         public int CurrentFPS { get; private set; }
 
-        /// <summary>
-        /// The buffer holds raw per-window frame counts, so its average equals FPS only when the
-        /// window is one second long.
-        /// </summary>
+        public BufferSmoothedAccumulativeFPSCounter(float accumulationTimeFrame, int bufferSize) {
+            _accumulationTimeFrame = accumulationTimeFrame;
+            _bufferSize = bufferSize;
+            _fpsBuffer = new FPSBuffer(bufferSize);
+        }
+
         public void SampleFrame(float frameTime) {
             _framesCount++;
             _accumulatedTime += frameTime;
@@ -23,27 +26,25 @@ namespace Selvovan.FPSTracking {
             var timeToSkip = _accumulatedTime - _accumulationTimeFrame;
             if (timeToSkip < 0) return;
 
-            var newFramesCount = (int)(_framesCount * (1 - timeToSkip / _accumulatedTime));
+            var newFramesCount = (int)(_framesCount * (timeToSkip / _accumulatedTime));
             _framesCount -= newFramesCount;
 
-            // Stores the closed window's frame count, not a rate; this is what the buffer
-            // averages.
-            _fpsBuffer.AddValue(_framesCount);
+            // Stores the closed window's rate; this is what the buffer averages.
+            var windowFPS = (int)(_framesCount * (1 / _accumulationTimeFrame));
+            _fpsBuffer.AddValue(windowFPS);
 
             // Until every buffer slot has been written, the average would include empty slots, so
             // the single-window rate is used instead.
             CurrentFPS = _fpsBuffer.BufferFilled
                              ? _fpsBuffer.Average
-                             : (int)(_framesCount * (1 / _accumulationTimeFrame));
+                             : windowFPS;
 
             _accumulatedTime = timeToSkip;
             _framesCount = newFramesCount;
         }
 
         public void ResetValues() {
-            // Resetting to default leaves the field null, so the next completed window fails at
-            // AddValue.
-            _fpsBuffer = default;
+            _fpsBuffer = new FPSBuffer(_bufferSize);
             CurrentFPS = 0;
             _accumulatedTime = 0;
             _framesCount = 0;

@@ -13,6 +13,10 @@ namespace Selvovan.FPSTracking {
 
         public bool BufferFilled => _bufferFilled;
 
+        public FPSBuffer(int bufferSize) {
+            _recordedFrames = new int[bufferSize];
+        }
+
         /// <summary>
         /// Running sum swaps the overwritten slot for the new value, so each add costs O(1) instead
         /// of summing all slots.

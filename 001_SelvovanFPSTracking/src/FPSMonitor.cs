@@ -29,6 +29,15 @@ namespace Selvovan.FPSTracking {
         public int MaxFPS    => _maxFPS;
         public int AverageFPS => _averageFPS;
 
+        public bool IsMonitoring { get => _isMonitoring; set => _isMonitoring = value; }
+
+        public FPSMonitor(bool trackMedian) {
+            _trackMedian = trackMedian;
+            _medianList = new List<short>();
+            _minFPS = InitialMinFPS;
+            _minMaxFPSBuffer = new FPSBuffer(DefaultMinMaxBufferSize);
+        }
+
         public void SampleFrame(float frameTime) {
             if (!_isMonitoring) {
                 return;
@@ -59,9 +68,10 @@ namespace Selvovan.FPSTracking {
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         private void UpdateMinMaxFPS(int currentFPS) {
             _minMaxFPSBuffer.AddValue(currentFPS);
-            var average = _minMaxFPSBuffer.Average;
+            // Until every buffer slot has been written, the single reading is used instead.
+            var average = _minMaxFPSBuffer.BufferFilled ? _minMaxFPSBuffer.Average : currentFPS;
 
-            // Min starts at int.MaxValue so the first average always replaces it.
+            // Min starts at int.MaxValue so the first reading always replaces it.
             _minFPS = average < _minFPS ? average : _minFPS;
             _maxFPS = average > _maxFPS ? average : _maxFPS;
         }

@@ -20,14 +20,19 @@ namespace Selvovan.NetCode.Serialization.Serializers
 
         public byte[] Buffer => this._buffer;
 
+        public BinaryStream()
+        {
+            this.Reset();
+        }
+
         public bool ReadBit()
         {
             // Wraps the bit index back to zero after eight bits, which moves reading on to the
             // next bit byte.
             this._bitIndex &= MaxBitsInHeaderByte - 1;
-            // Bits are packed into their own bytes; a new bit byte is taken only when the previous
-            // one is full.
-            if (this._bitIndex == 0) ++this._byteForBitsIndex;
+            // Bits are packed into their own bytes; a new bit byte is taken at the read position
+            // only when the previous one is full.
+            if (this._bitIndex == 0) this._byteForBitsIndex = ++this._position;
             // Bits are stored least significant first within each bit byte.
             var bit = (this._buffer[this._byteForBitsIndex - 1]) >> this._bitIndex & 1;
             ++this._bitIndex;
@@ -58,10 +63,9 @@ namespace Selvovan.NetCode.Serialization.Serializers
                     ref this._buffer,
                     this._buffer.Length + sizeof(byte)
                 );
-                ++this._byteForBitsIndex;
+                this._byteForBitsIndex = this._buffer.Length;
             }
-            // Bit bytes are counted from the start of the buffer, so mixing bit writes with
-            // whole-value writes only reads back in the same order.
+            // The bit byte keeps the place where it was started, so the reader takes it there.
             ref var currentByte = ref this._buffer[this._byteForBitsIndex - 1];
             currentByte |= (byte)((bit ? 1 : 0) << this._bitIndex);
             ++this._bitIndex;

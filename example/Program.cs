@@ -1,0 +1,65 @@
+using System;
+using System.Collections.Generic;
+using Selvovan.FPSTracking;
+using Selvovan.NetCode.Serialization;
+using Selvovan.NetCode.Serialization.Serializers;
+
+namespace Example
+{
+    public static class Program
+    {
+        public static void Main()
+        {
+            Fps();
+            Serialization();
+        }
+
+        private static void Fps()
+        {
+            Console.WriteLine("== FPS tracking: 3 s at 60 fps, 1 s at 15 fps, 3 s at 60 fps");
+            var counter = new AccumulativeFPSCounter(1f);
+            var smoothed = new BufferSmoothedAccumulativeFPSCounter(0.5f, 4);
+            var monitor = new FPSMonitor(true) { IsMonitoring = true };
+            var fpsPerSecond = new[] { 60, 60, 60, 15, 60, 60, 60 };
+            for (var second = 0; second < fpsPerSecond.Length; second++)
+            {
+                for (var frame = 0; frame < fpsPerSecond[second]; frame++)
+                {
+                    var frameTime = 1f / fpsPerSecond[second];
+                    counter.SampleFrame(frameTime);
+                    smoothed.SampleFrame(frameTime);
+                    monitor.SampleFrame(frameTime);
+                }
+                Console.WriteLine($"second {second + 1}: fixed {counter.CurrentFPS}, smoothed {smoothed.CurrentFPS}, monitor latest {monitor.AverageFPS}");
+            }
+            Console.WriteLine($"monitor: min {monitor.MinFPS}, max {monitor.MaxFPS}, latest {monitor.AverageFPS}, median {monitor.MedianFPS}");
+            Console.WriteLine($"median of 30, 60, 45, 50: {FPSMonitor.FindMedian(new List<short> { 30, 60, 45, 50 })}");
+            counter.ResetValues();
+            smoothed.ResetValues();
+            for (var frame = 0; frame < 31; frame++)
+            {
+                counter.SampleFrame(1f / 30);
+                smoothed.SampleFrame(1f / 30);
+            }
+            Console.WriteLine($"after ResetValues, 1 s at 30 fps: fixed {counter.CurrentFPS}, smoothed {smoothed.CurrentFPS}");
+        }
+
+        private static void Serialization()
+        {
+            Console.WriteLine("== Serialization");
+            var stream = new BinaryStream();
+            stream.Write(8);
+            stream.Write("hello");
+            stream.WriteBit(true);
+            stream.WriteBit(false);
+            stream.WriteBit(true);
+            stream.Write((short)-300);
+            byte small = 5;
+            stream.WriteByte(small, small.BitCount());
+            Console.WriteLine($"wrote int 8, \"hello\", bits 1 0 1, short -300, 3-bit byte 5: {stream.Buffer.Length} bytes");
+            var reader = new BinaryStream();
+            reader.Reset(stream.Buffer, 0, stream.Buffer.Length);
+            Console.WriteLine($"read back: {reader.ReadInt32()}, \"{reader.ReadString()}\", bits {(reader.ReadBit() ? 1 : 0)} {(reader.ReadBit() ? 1 : 0)} {(reader.ReadBit() ? 1 : 0)}, short {reader.ReadInt16()}, 3-bit byte {reader.ReadByte(3)}");
+        }
+    }
+}
