@@ -1,17 +1,20 @@
 using System;
 using System.Collections.Generic;
 using Selvovan.FPSTracking;
+using Selvovan.Logging;
+using Selvovan.Logging.Providers;
 using Selvovan.NetCode.Serialization;
 using Selvovan.NetCode.Serialization.Serializers;
 
 namespace Example
 {
-    public static class Program
+    public class Program
     {
         public static void Main()
         {
             Fps();
             Serialization();
+            Logging();
         }
 
         private static void Fps()
@@ -60,6 +63,25 @@ namespace Example
             var reader = new BinaryStream();
             reader.Reset(stream.Buffer, 0, stream.Buffer.Length);
             Console.WriteLine($"read back: {reader.ReadInt32()}, \"{reader.ReadString()}\", bits {(reader.ReadBit() ? 1 : 0)} {(reader.ReadBit() ? 1 : 0)} {(reader.ReadBit() ? 1 : 0)}, short {reader.ReadInt16()}, 3-bit byte {reader.ReadByte(3)}");
+        }
+
+        private static void Logging()
+        {
+            Console.WriteLine("== Logging at level Info: the debug lines are not written");
+            LoggerFactory.Shared.Configuration
+                .AddLoggerProvider(new ConsoleLoggerProvider(Console.Out))
+                .AddLoggerProvider(new NullLoggerProvider())
+                .SetLevel(LogLevel.Info);
+            var typed = LoggerFactory.Shared.Create<Program>();
+            var labelled = LoggerFactory.Shared.Create("Network");
+            foreach (var logger in new[] { typed, labelled })
+            {
+                logger.GetDebug()?.LogDebug("frame {0} took {1} ms", 42, 16);
+                logger.GetInfo()?.LogInfo("connected to {0}", "lobby");
+                logger.GetWarning()?.LogWarning("ping is {0} ms", 250);
+                logger.GetError()?.LogError(new InvalidOperationException("socket closed"));
+                logger.GetCritical()?.LogCritical("lost {0} packets", 12);
+            }
         }
     }
 }

@@ -1,4 +1,5 @@
 using Selvovan.Logging.Abstractions;
+using Selvovan.Logging.Providers;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 namespace Selvovan.Logging
@@ -22,28 +23,50 @@ namespace Selvovan.Logging
         /// </summary>
         private readonly SortedDictionary<string, LogLevel> _overridesLogLevels;
 
-        public static LoggerFactory Shared => null;
+        private LoggerFactory()
+        {
+            _loggerProvider = new CompositeLoggerProvider();
+            _loggers = new Dictionary<string, ILogger>();
+        }
 
-        public ILoggerConfiguration Configuration => null;
+        public static LoggerFactory Shared => _shared ??= new LoggerFactory();
+
+        public ILoggerConfiguration Configuration => this;
 
         public ILoggerConfiguration AddLoggerProvider(ILoggerProvider loggerProvider)
         {
-            return null;
+            ((CompositeLoggerProvider)_loggerProvider).Add(loggerProvider);
+            _loggers.Clear();
+            return this;
         }
 
         public ILoggerConfiguration ClearProviders()
         {
-            return null;
+            _loggerProvider = new CompositeLoggerProvider();
+            _loggers.Clear();
+            return this;
         }
 
         /// <summary>
         /// Explicit implementation, so SetLevel can only be called through ILoggerConfiguration,
         /// for example via Configuration.
         /// </summary>
-        ILoggerConfiguration ILoggerConfiguration.SetLevel(LogLevel minLogLevel) => null;
+        ILoggerConfiguration ILoggerConfiguration.SetLevel(LogLevel minLogLevel)
+        {
+            _minLogLevel = minLogLevel;
+            _loggers.Clear();
+            return this;
+        }
 
-        public ILogger<T> Create<T>() => null;
-        public ILogger Create(string label = "") => null;
+        public ILogger<T> Create<T>() => new Logger<T>(Create(typeof(T).Name));
+        public ILogger Create(string label = "")
+        {
+            if (!_loggers.TryGetValue(label, out var logger))
+            {
+                _loggers[label] = logger = new Logger(_loggerProvider.Create(label), _minLogLevel);
+            }
+            return logger;
+        }
 
         /// <summary>
         /// Typed wrapper that passes level lookups to an untyped inner logger.
@@ -52,8 +75,13 @@ namespace Selvovan.Logging
         {
             private readonly ILogger _inner;
 
+            public Logger(ILogger inner)
+            {
+                _inner = inner;
+            }
+
             [MethodImpl(MethodImplOptions.AggressiveInlining)]
-            ILevelLogger ILogger.GetLevelLogger(LogLevel logLevel) => null;
+            ILevelLogger ILogger.GetLevelLogger(LogLevel logLevel) => _inner.GetLevelLogger(logLevel);
 
         }
         private class Logger : ILogger
@@ -67,7 +95,17 @@ namespace Selvovan.Logging
 
             internal bool EnableLogContext { set { } }
 
-            ILevelLogger ILogger.GetLevelLogger(LogLevel logLevel) => null;
+            public Logger(ILevelLogger levelLogger, LogLevel logLevel)
+            {
+                _logLevel = logLevel;
+                _loggers = new Dictionary<int, ILevelLogger>();
+                for (var level = logLevel; level <= LogLevel.Critical; level++)
+                {
+                    _loggers[(int)level] = levelLogger;
+                }
+            }
+
+            ILevelLogger ILogger.GetLevelLogger(LogLevel logLevel) => _loggers.TryGetValue((int)logLevel, out var levelLogger) ? levelLogger : null;
 
         }
 

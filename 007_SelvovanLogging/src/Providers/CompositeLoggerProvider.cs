@@ -1,5 +1,6 @@
 using Selvovan.Logging.Abstractions;
 using System.Collections.Generic;
+using System.Linq;
 namespace Selvovan.Logging.Providers
 {
     /// <summary>
@@ -7,11 +8,11 @@ namespace Selvovan.Logging.Providers
     /// </summary>
     internal class CompositeLoggerProvider : ILoggerProvider
     {
-        private readonly List<ILoggerProvider> _loggerProviders;
+        private readonly List<ILoggerProvider> _loggerProviders = new List<ILoggerProvider>();
 
-        ILevelLogger ILoggerProvider.Create(string label) => null;
+        ILevelLogger ILoggerProvider.Create(string label) => new CompositeLogger(_loggerProviders.Select(p => p.Create(label)).ToList());
 
-        public void Add(ILoggerProvider loggerProvider) { }
+        public void Add(ILoggerProvider loggerProvider) { _loggerProviders.Add(loggerProvider); }
 
         /// <summary>
         /// Implements every level interface so one instance can serve any severity channel.
@@ -22,25 +23,27 @@ namespace Selvovan.Logging.Providers
             /// Holds one level logger per underlying provider.
             /// </summary>
             private readonly List<ILevelLogger> _levelLoggers;
-            private List<ILevelLogger> LevelLoggers => null;
+            private List<ILevelLogger> LevelLoggers => _levelLoggers;
 
-            void IDebugLogger.LogDebug(string message, params object[] args) { }
+            public CompositeLogger(List<ILevelLogger> levelLoggers) { _levelLoggers = levelLoggers; }
 
-            void IInfoLogger.LogInfo(string message, params object[] args) { }
+            void IDebugLogger.LogDebug(string message, params object[] args) { foreach (var l in LevelLoggers.OfType<IDebugLogger>()) l.LogDebug(message, args); }
 
-            void IWarningLogger.LogWarning(string message, params object[] args) { }
+            void IInfoLogger.LogInfo(string message, params object[] args) { foreach (var l in LevelLoggers.OfType<IInfoLogger>()) l.LogInfo(message, args); }
 
-            void IErrorLogger.LogError(string message, params object[] args) { }
+            void IWarningLogger.LogWarning(string message, params object[] args) { foreach (var l in LevelLoggers.OfType<IWarningLogger>()) l.LogWarning(message, args); }
+
+            void IErrorLogger.LogError(string message, params object[] args) { foreach (var l in LevelLoggers.OfType<IErrorLogger>()) l.LogError(message, args); }
 
             /// <summary>
             /// Error and critical have a second overload that takes an exception instead of a
             /// message.
             /// </summary>
-            void IErrorLogger.LogError(System.Exception exception, params object[] args) { }
+            void IErrorLogger.LogError(System.Exception exception, params object[] args) { foreach (var l in LevelLoggers.OfType<IErrorLogger>()) l.LogError(exception, args); }
 
-            void ICriticalLogger.LogCritical(string message, params object[] args) { }
+            void ICriticalLogger.LogCritical(string message, params object[] args) { foreach (var l in LevelLoggers.OfType<ICriticalLogger>()) l.LogCritical(message, args); }
 
-            void ICriticalLogger.LogCritical(System.Exception exception, params object[] args) { }
+            void ICriticalLogger.LogCritical(System.Exception exception, params object[] args) { foreach (var l in LevelLoggers.OfType<ICriticalLogger>()) l.LogCritical(exception, args); }
         }
     }
 }

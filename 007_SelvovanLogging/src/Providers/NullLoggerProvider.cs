@@ -6,6 +6,6 @@ namespace Selvovan.Logging.Providers
     /// </summary>
     public class NullLoggerProvider : ILoggerProvider
     {
-        ILevelLogger ILoggerProvider.Create(string label) => null;
+        ILevelLogger ILoggerProvider.Create(string label) => ((ILoggerProvider)new CompositeLoggerProvider()).Create(label);
     }
 }
