@@ -1,10 +1,14 @@
 using System;
 using System.Collections.Generic;
+using System.Threading;
 using Selvovan.FPSTracking;
+using Selvovan.Integrations.VK;
+using Selvovan.Integrations.VK.Android;
 using Selvovan.Logging;
 using Selvovan.Logging.Providers;
 using Selvovan.NetCode.Serialization;
 using Selvovan.NetCode.Serialization.Serializers;
+using UnityEngine;
 
 namespace Example
 {
@@ -15,6 +19,22 @@ namespace Example
             Fps();
             Serialization();
             Logging();
+            VKAndroid();
+        }
+
+        /// <summary>
+        /// Runs frames, as the engine does, until the condition holds; gives the frames it took.
+        /// </summary>
+        public static int RunFramesUntil(Func<bool> done)
+        {
+            var frames = 0;
+            while (!done() && frames < 10000)
+            {
+                PlayerLoop.RunFrame();
+                frames++;
+                Thread.Sleep(1);
+            }
+            return frames;
         }
 
         private static void Fps()
@@ -82,6 +102,31 @@ namespace Example
                 logger.GetError()?.LogError(new InvalidOperationException("socket closed"));
                 logger.GetCritical()?.LogCritical("lost {0} packets", 12);
             }
+        }
+
+        private static void VKAndroid()
+        {
+            Console.WriteLine("== VK sign-in on the Android stand-in");
+            VKApi.InitMainThreadDispatcher();
+            VKApi.SetApi(new VKAndroidApi());
+            Console.WriteLine(VKSettings.TryGetSettings(out var settings) ? $"VK app id: {settings.VKAppId}" : "no VK settings");
+            VKLogin("no account signed in");
+            AndroidDevice.SignInVKAccount("example-access-token");
+            VKLogin("after an account is signed in on the device");
+            VKApi.LogOut();
+            VKLogin("after logout");
+            Console.WriteLine($"VK app exists: {VKApi.VKAppExists()}");
+        }
+
+        private static void VKLogin(string when)
+        {
+            var mainThread = Environment.CurrentManagedThreadId;
+            string result = null;
+            VKApi.Login(
+                token => result = $"success, token {token}, on the main thread: {Environment.CurrentManagedThreadId == mainThread}",
+                reason => result = $"failed: {reason}, on the main thread: {Environment.CurrentManagedThreadId == mainThread}");
+            var frames = RunFramesUntil(() => result != null);
+            Console.WriteLine($"login {when}: {result}, after {frames} frame(s)");
         }
     }
 }

@@ -11,14 +11,20 @@ namespace Selvovan.Integrations.VK
         /// </summary>
         public static void ExecuteOnUnityThread(Action action)
         {
+            _actionQueue.Enqueue(action);
         }
 
         public void Update()
         {
+            while (_actionQueue.TryDequeue(out var action))
+            {
+                action();
+            }
         }
 
         static MainThreadDispatcher()
         {
+            _actionQueue = new ConcurrentQueue<Action>();
         }
 
         /// <summary>

@@ -7,6 +7,12 @@ namespace Selvovan.Integrations.VK
     {
         public static void InitMainThreadDispatcher()
         {
+            if (_dispatcher != null)
+                return;
+
+            var dispatcherObject = new GameObject(nameof(MainThreadDispatcher));
+            _dispatcher = dispatcherObject.AddComponent<MainThreadDispatcher>();
+            GameObject.DontDestroyOnLoad(dispatcherObject);
         }
 
         /// <summary>
@@ -14,22 +20,22 @@ namespace Selvovan.Integrations.VK
         /// </summary>
         public static void SetApi(IVKApi api)
         {
+            _vkApi = api;
         }
 
         public static void Login(Action<string> onSuccess, Action<string> onFail)
         {
+            _vkApi.Login(onSuccess, onFail);
         }
 
         public static void LogOut()
         {
+            _vkApi.Logout();
         }
 
-        /// <summary>
-        /// As written this always returns false.
-        /// </summary>
         public static bool VKAppExists()
         {
-            bool exists = default(bool);
+            bool exists = _vkApi.VKAppExists();
             return exists;
         }
 

@@ -5,13 +5,13 @@ namespace Selvovan.Integrations.VK
     public class VKSettings : ScriptableObject
     {
         /// <summary>
-        /// As written this always sets the instance to null and returns false, so callers must
-        /// check the result first.
+        /// Loads the settings asset from Resources; the instance is null and the result false when
+        /// it is missing, so callers must check the result first.
         /// </summary>
         public static bool TryGetSettings(out VKSettings vkSettingsInstance)
         {
-            vkSettingsInstance = null;
-            bool found = default(bool);
+            vkSettingsInstance = Resources.Load<VKSettings>(nameof(VKSettings));
+            bool found = vkSettingsInstance != null;
             return found;
         }
 
