@@ -3,7 +3,9 @@ using System.Collections.Generic;
 using System.Threading;
 using Selvovan.FPSTracking;
 using Selvovan.Integrations.VK;
+using Selvovan.Integrations.GameCenter;
 using Selvovan.Integrations.VK.Android;
+using Selvovan.Integrations.VK.IOS;
 using Selvovan.Logging;
 using Selvovan.Logging.Providers;
 using Selvovan.NetCode.Serialization;
@@ -20,6 +22,8 @@ namespace Example
             Serialization();
             Logging();
             VKAndroid();
+            GameCenter();
+            VKIOS();
         }
 
         /// <summary>
@@ -127,6 +131,36 @@ namespace Example
                 reason => result = $"failed: {reason}, on the main thread: {Environment.CurrentManagedThreadId == mainThread}");
             var frames = RunFramesUntil(() => result != null);
             Console.WriteLine($"login {when}: {result}, after {frames} frame(s)");
+        }
+
+        private static void GameCenter()
+        {
+            Console.WriteLine("== Game Center on the iOS stand-in");
+            GameCenterLogin("no player signed in");
+            NativeDevice.StandIn_SignInGameCenterPlayer("G:1000000042", "Player One");
+            GameCenterLogin("after a player is signed in on the device");
+            Console.WriteLine($"LocalPlayerID: {GameCenterAuth.LocalPlayerID}, LocalPlayerAlias: {GameCenterAuth.LocalPlayerAlias}");
+        }
+
+        private static void GameCenterLogin(string when)
+        {
+            string result = null;
+            GameCenterAuth.Login(
+                (code, description) => result = $"failed, code {code}: {description}",
+                (url, signature, salt, timeStamp) => result = $"success, url {url}, signature {signature.Length} bytes, salt {salt.Length} bytes, timestamp {timeStamp}");
+            RunFramesUntil(() => result != null);
+            Console.WriteLine($"login {when}: {result}");
+        }
+
+        private static void VKIOS()
+        {
+            Console.WriteLine("== VK sign-in on the iOS stand-in");
+            VKApi.SetApi(new VKIOSApi());
+            Console.WriteLine($"VK app exists: {VKApi.VKAppExists()}");
+            VKApi.Login(token => Console.WriteLine($"login: success, token {token}"), reason => Console.WriteLine($"login: {reason}"));
+            NativeDevice.StandIn_SignInVKAccount("ios-access-token");
+            Console.WriteLine($"a VK account is signed in on the device; VK app exists: {VKApi.VKAppExists()}");
+            VKApi.Login(token => Console.WriteLine($"login: success, token {token}"), reason => Console.WriteLine($"login: {reason}"));
         }
     }
 }

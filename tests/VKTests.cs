@@ -3,6 +3,7 @@ using System.Threading.Tasks;
 using Example;
 using Selvovan.Integrations.VK;
 using Selvovan.Integrations.VK.Android;
+using Selvovan.Integrations.VK.IOS;
 using UnityEngine;
 using Xunit;
 
@@ -16,7 +17,7 @@ namespace Tests
         private static string Login()
         {
             string result = null;
-            VKApi.Login(token => result = "token " + token, reason => result = "failed");
+            VKApi.Login(token => result = "token " + token, reason => result = "failed: " + reason);
             Program.RunFramesUntil(() => result != null);
             return result;
         }
@@ -51,12 +52,24 @@ namespace Tests
         {
             VKApi.InitMainThreadDispatcher();
             VKApi.SetApi(new VKAndroidApi());
-            Assert.Equal("failed", Login());
+            Assert.StartsWith("failed: ", Login());
             AndroidDevice.SignInVKAccount("abc");
             Assert.Equal("token abc", Login());
             VKApi.LogOut();
-            Assert.Equal("failed", Login());
+            Assert.StartsWith("failed: ", Login());
             Assert.False(VKApi.VKAppExists());
+        }
+
+        [Fact]
+        public void IOSLoginAndAppCheckFollowTheSignedInAccount()
+        {
+            VKApi.SetApi(new VKIOSApi());
+            NativeDevice.StandIn_SignInVKAccount(null);
+            Assert.False(VKApi.VKAppExists());
+            Assert.Equal("failed: VK login failed", Login());
+            NativeDevice.StandIn_SignInVKAccount("ios");
+            Assert.True(VKApi.VKAppExists());
+            Assert.Equal("token ios", Login());
         }
     }
 }

@@ -10,17 +10,23 @@ namespace Selvovan.Integrations.GameCenter
 
         private static void InitIfNotInitialized()
         {
-            
+            if (_initialized)
+                return;
+
+            var dispatcherObject = new GameObject(nameof(MainThreadDispatcher));
+            _mainThreadDispatcher = dispatcherObject.AddComponent<MainThreadDispatcher>();
+            GameObject.DontDestroyOnLoad(dispatcherObject);
+            _initialized = true;
         }
 
         public static string LocalPlayerID
         {
-            get { return null; }
+            get { return IOSNativeBindings.GameCenterAuth_GetPlayerID(); }
         }
 
         public static string LocalPlayerAlias
         {
-            get { return null; }
+            get { return IOSNativeBindings.GameCenterAuth_GetPlayerAlias(); }
         }
 
         /// <summary>
@@ -29,7 +35,12 @@ namespace Selvovan.Integrations.GameCenter
         /// </summary>
         public static void Login(Action<int, string> onAuthFailed, Action<string, byte[], byte[], ulong> onAuthSuccess)
         {
-            
+            InitIfNotInitialized();
+            IOSNativeBindings.OnAuthFailed = (errorCode, description) =>
+                MainThreadDispatcher.ExecuteOnUnityThread(() => onAuthFailed?.Invoke(errorCode, description));
+            IOSNativeBindings.OnAuthSuccess = (url, signature, salt, timeStamp) =>
+                MainThreadDispatcher.ExecuteOnUnityThread(() => onAuthSuccess?.Invoke(url, signature, salt, timeStamp));
+            IOSNativeBindings.GameCenter_Auth(IOSNativeBindings.OnGameCenterAuthFailed, IOSNativeBindings.OnGameCenterAuthSuccess);
         }
     }
 }

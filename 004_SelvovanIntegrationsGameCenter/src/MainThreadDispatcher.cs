@@ -10,16 +10,19 @@ namespace Selvovan.Integrations.GameCenter
         /// A concurrent queue lets native callback threads enqueue while Update dequeues on the
         /// main thread.
         /// </summary>
-        public static ConcurrentQueue<Action> _actionQueue;
+        public static ConcurrentQueue<Action> _actionQueue = new ConcurrentQueue<Action>();
 
         public static void ExecuteOnUnityThread(Action action)
         {
-            
+            _actionQueue.Enqueue(action);
         }
 
         public void Update()
         {
-            
+            while (_actionQueue.TryDequeue(out var action))
+            {
+                action();
+            }
         }
     }
 }

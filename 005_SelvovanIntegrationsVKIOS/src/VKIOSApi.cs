@@ -6,10 +6,21 @@ namespace Selvovan.Integrations.VK.IOS
 	{
 		public void InitIfNotInitialized()
 		{
+			if (_initialized)
+				return;
+
+			if (VKSettings.TryGetSettings(out var settings))
+				_appId = settings.VKAppId;
+			VKIOSNativeBindings.VKInit(_appId);
+			_initialized = true;
 		}
 
 		public void Login(Action<string> onSuccess, Action<string> onFail)
 		{
+			InitIfNotInitialized();
+			VKIOSNativeBindings.OnAuthFailed = () => onFail?.Invoke("VK login failed");
+			VKIOSNativeBindings.OnAuthSuccess = data => onSuccess?.Invoke(data);
+			VKIOSNativeBindings.VKLogin(VKIOSNativeBindings.OnVKAuthFailed, VKIOSNativeBindings.OnVKAuthSuccess);
 		}
 
 		public void Logout()
@@ -18,8 +29,7 @@ namespace Selvovan.Integrations.VK.IOS
 
 		public bool VKAppExists()
 		{
-			// Always reports false here, so callers treat the network's app as not installed.
-			return false;
+			return VKIOSNativeBindings.VKAppExists();
 		}
 
 		private bool _initialized;

@@ -1,25 +1,40 @@
 using System;
 using System.Runtime.CompilerServices;
+using System.Runtime.InteropServices;
+using AOT;
 
 namespace Selvovan.Integrations.VK.IOS
 {
 	public static class VKIOSNativeBindings
 	{
+		/// <summary>
+		/// Non-generic, so that the native side can be handed them.
+		/// </summary>
+		public delegate void VKAuthFailedCallback();
+		public delegate void VKAuthSuccessCallback(string data);
+
+		[DllImport("__Internal")]
 		[MethodImpl(MethodImplOptions.PreserveSig)]
 		public static extern void VKInit(string appId);
 
+		[DllImport("__Internal")]
 		[MethodImpl(MethodImplOptions.PreserveSig)]
 		public static extern bool VKAppExists();
 
+		[DllImport("__Internal")]
 		[MethodImpl(MethodImplOptions.PreserveSig)]
-		public static extern void VKLogin();
+		public static extern void VKLogin(VKAuthFailedCallback onAuthFailed, VKAuthSuccessCallback onAuthSuccess);
 
+		[MonoPInvokeCallback(typeof(VKAuthFailedCallback))]
 		public static void OnVKAuthFailed()
 		{
+			OnAuthFailed?.Invoke();
 		}
 
+		[MonoPInvokeCallback(typeof(VKAuthSuccessCallback))]
 		public static void OnVKAuthSuccess(string data)
 		{
+			OnAuthSuccess?.Invoke(data);
 		}
 
 		/// <summary>
