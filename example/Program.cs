@@ -1,6 +1,10 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
+using System.Linq;
 using System.Threading;
+using System.Threading.Tasks;
+using JetBrains.Lifetimes;
 using Selvovan.FPSTracking;
 using Selvovan.Integrations.VK;
 using Selvovan.Integrations.GameCenter;
@@ -10,6 +14,9 @@ using Selvovan.Logging;
 using Selvovan.Logging.Providers;
 using Selvovan.NetCode.Serialization;
 using Selvovan.NetCode.Serialization.Serializers;
+using Selvovan.Standoff2.DLCSupport;
+using Selvovan.Standoff2.DLCSupport.Exceptions;
+using Selvovan.Standoff2.DLCSupport.Utils;
 using UnityEngine;
 
 namespace Example
@@ -24,7 +31,24 @@ namespace Example
             VKAndroid();
             GameCenter();
             VKIOS();
+            DLC();
         }
+
+        /// <summary>
+        /// Runs an async job on the main thread to its end, as the engine would: its awaits go on
+        /// at the frames that run until it is done.
+        /// </summary>
+        public static T Run<T>(Func<Task<T>> job)
+        {
+            SynchronizationContext.SetSynchronizationContext(PlayerLoop.MainThreadContext);
+            var task = job();
+            RunFramesUntil(() => task.IsCompleted);
+            // One frame more, for what its last steps posted (progress reports).
+            PlayerLoop.RunFrame();
+            return task.GetAwaiter().GetResult();
+        }
+
+        public static void Run(Func<Task> job) => Run(async () => { await job(); return 0; });
 
         /// <summary>
         /// Runs frames, as the engine does, until the condition holds; gives the frames it took.
@@ -161,6 +185,50 @@ namespace Example
             NativeDevice.StandIn_SignInVKAccount("ios-access-token");
             Console.WriteLine($"a VK account is signed in on the device; VK app exists: {VKApi.VKAppExists()}");
             VKApi.Login(token => Console.WriteLine($"login: success, token {token}"), reason => Console.WriteLine($"login: {reason}"));
+        }
+
+        private static void DLC()
+        {
+            Console.WriteLine("== DLC support: a Required and an OnDemand DLC from the DLCServer folder");
+            var localFolder = Path.Combine(AppContext.BaseDirectory, "DLCLocal");
+            if (Directory.Exists(localFolder))
+                Directory.Delete(localFolder, true);
+            var service = new DLCService();
+            service.AddProvider(new FolderDLCProvider(Path.Combine(AppContext.BaseDirectory, "DLCServer"), localFolder), 0);
+
+            Console.WriteLine($"required download size: {Run(() => service.FetchRequiredContentDownloadSize(CancellationToken.None))} bytes");
+            ulong downloaded = 0;
+            Run(() => service.DownloadRequiredContent(CancellationToken.None, new Progress<LoadProgress>(progress =>
+            {
+                downloaded = progress.CurrentBytes;
+                Console.WriteLine($"downloading: {progress.CurrentBytes} bytes done");
+            })));
+            Console.WriteLine($"downloaded {downloaded} bytes; required download size now: {Run(() => service.FetchRequiredContentDownloadSize(CancellationToken.None))} bytes");
+
+            Run(() => service.Refresh());
+            Console.WriteLine($"content entries after Refresh(): {string.Join(", ", service.AllEntries.Select(entry => entry.ContentId))}");
+            foreach (var entry in service.AllEntries)
+            {
+                var pack = service.For(entry);
+                var address = entry.ContentId == "dragon-skins" ? "skins/dragon-rifle" : "skins/frost-knife";
+                var lifetime = new LifetimeDefinition();
+                var asset = Run(() => pack.Load<DLCAsset>(address, lifetime.Lifetime));
+                Console.WriteLine($"{entry.ContentId}: loaded {address}: {asset.name}, Title \"{asset.Title}\"");
+                lifetime.Terminate();
+                var again = new LifetimeDefinition();
+                var reloaded = Run(() => pack.Load<DLCAsset>(address, again.Lifetime));
+                Console.WriteLine($"{entry.ContentId}: after its lifetime ended the bundle was unloaded; the next request loads it again: a new copy {!ReferenceEquals(asset, reloaded)}, Title \"{reloaded.Title}\"");
+                again.Terminate();
+            }
+
+            try
+            {
+                service.For(new SkinCollection { Id = "summer-skins" });
+            }
+            catch (ContentPackNotFoundException exception)
+            {
+                Console.WriteLine($"For(summer-skins): {exception.GetType().Name}: {exception.Message}");
+            }
         }
     }
 }

@@ -5,6 +5,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using Selvovan.Standoff2.DLCSupport.Content;
 using Selvovan.Standoff2.DLCSupport.DLC;
+using Selvovan.Standoff2.DLCSupport.Exceptions;
 using Selvovan.Standoff2.DLCSupport.Utils;
 
 namespace Selvovan.Standoff2.DLCSupport
@@ -25,11 +26,35 @@ namespace Selvovan.Standoff2.DLCSupport
 
         private bool _providersInitialized;
 
+        public DLCService()
+        {
+            _providers = new List<(IDLCProvider provider, int priority)>();
+            _actualContentEntries = new List<IContentEntry>();
+            _actualDlCInstances = new Dictionary<string, IDLCInstance>();
+            _actualContentPacks = new Dictionary<string, IContentPack<IContentEntry>>();
+            _refreshContentSemaphore = new SemaphoreSlim(1, 1);
+        }
+
         public IReadOnlyCollection<IContentEntry> AllEntries => _actualContentEntries;
 
         public IContentPack<T> For<T>(T entry) where T : IContentEntry
         {
-            return null;
+            if (_actualContentPacks.TryGetValue(entry.ContentId, out var contentPack))
+            {
+                return (IContentPack<T>)contentPack;
+            }
+            throw new ContentPackNotFoundException(entry.ContentId);
+        }
+
+        /// <summary>
+        /// The state a DLC must reach before first use: built-in and required DLCs need their full
+        /// content (which a built-in one already has), the others only their definitions.
+        /// </summary>
+        private static DownloadState RequiredState(IDLCInstance dlc)
+        {
+            return dlc.Definition.DeliveryMode is DLCDeliveryMode.BuiltIn or DLCDeliveryMode.Required
+                ? DownloadState.FullContent
+                : DownloadState.Definitions;
         }
 
         private async Task InitProviders()
@@ -41,7 +66,7 @@ namespace Selvovan.Standoff2.DLCSupport
                 return;
             }
             _providersInitialized = true;
-            await Task.WhenAll(_providers.Select(p => p.provider.Init()));
+            await Task.WhenAll(_providers.Select(p => p.provider.UpdateAvailableInstances()));
         }
 
         public async Task<ulong> FetchRequiredContentDownloadSize(CancellationToken ct)
@@ -53,14 +78,14 @@ namespace Selvovan.Standoff2.DLCSupport
             ulong totalSize = 0;
             foreach (var (provider, _) in _providers)
             {
-                foreach (IDLCInstance dlc in provider.GetAll())
+                foreach (IDLCInstance dlc in provider.AvailableDLC)
                 {
-                    if (!checkedDlC.Add(dlc.Id))
+                    if (!checkedDlC.Add(dlc.Definition.Id))
                     {
                         continue;
                     }
                     // Sizes are summed one package at a time, not concurrently.
-                    totalSize += await dlc.FetchRequiredDownloadSize(ct);
+                    totalSize += await dlc.FetchDownloadSize(RequiredState(dlc));
                 }
             }
             return totalSize;
@@ -77,9 +102,9 @@ namespace Selvovan.Standoff2.DLCSupport
             ulong totalSize = 0;
             foreach (var (provider, _) in _providers)
             {
-                foreach (var dlc in provider.GetAll())
+                foreach (var dlc in provider.AvailableDLC)
                 {
-                    if (!checkedDlC.Add(dlc.Id))
+                    if (!checkedDlC.Add(dlc.Definition.Id))
                     {
                         continue;
                     }
@@ -93,8 +118,9 @@ namespace Selvovan.Standoff2.DLCSupport
                         loadProgress.Report(currentLocalProgress + bytes);
                         progress.Report(loadProgress);
                     };
-                    ulong resultDownloadedSize = await dlc.DownloadRequired(ct, downloadProgress);
-                    downloadedDlCInstances.Add((dlc, DownloadState.Downloaded, resultDownloadedSize));
+                    ulong resultDownloadedSize = await dlc.FetchDownloadSize(RequiredState(dlc));
+                    await dlc.UpdateDownloadState(RequiredState(dlc), ct, downloadProgress);
+                    downloadedDlCInstances.Add((dlc, RequiredState(dlc), resultDownloadedSize));
                     totalSize += resultDownloadedSize;
                 }
             }
@@ -135,7 +161,7 @@ namespace Selvovan.Standoff2.DLCSupport
             // appear more than once.
             foreach (var (provider, _) in _providers)
             {
-                foreach (IDLCInstance dlc in provider.GetAll())
+                foreach (IDLCInstance dlc in provider.AvailableDLC)
                 {
                     refreshTasks.Add(RefreshActualInfo(dlc));
                 }
@@ -147,14 +173,25 @@ namespace Selvovan.Standoff2.DLCSupport
             // Later providers overwrite earlier ones with the same id, so the last provider in
             // list order wins here.
             foreach (var (provider, _) in _providers)
-            foreach (var dlc in provider.GetAll())
+            foreach (var dlc in provider.AvailableDLC)
             {
-                _actualDlCInstances[dlc.Id] = dlc;
+                _actualDlCInstances[dlc.Definition.Id] = dlc;
             }
+
+            // Serve the content packs of the current instances
+            _actualContentPacks.Clear();
+            foreach (var dlc in _actualDlCInstances.Values)
+            foreach (var contentPack in dlc.ContentPacks)
+            {
+                _actualContentPacks[contentPack.ContentEntry.ContentId] = contentPack;
+            }
+            _actualContentEntries.Clear();
+            _actualContentEntries.AddRange(_actualContentPacks.Values.Select(contentPack => contentPack.ContentEntry));
 
             static async Task RefreshActualInfo(IDLCInstance dlc)
             {
-                await dlc.RefreshActualInfo();
+                await dlc.RefreshDownloadState();
+                await dlc.ScanAvailableContent();
             }
         }
     }

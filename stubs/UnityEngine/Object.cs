@@ -1,7 +1,9 @@
 // Stands in for the Unity engine: objects, components, game objects and the player loop's frames.
 using System;
 using System.Collections.Generic;
+using System.Collections.Concurrent;
 using System.Reflection;
+using System.Threading;
 
 namespace UnityEngine
 {
@@ -46,11 +48,24 @@ namespace UnityEngine
     }
 
     /// <summary>
-    /// The host's frame call: runs Update once on every live MonoBehaviour that has one.
+    /// The host's frame call: runs the work posted to the main thread's SynchronizationContext, then
+    /// Update once on every live MonoBehaviour that has one.
     /// </summary>
     public static class PlayerLoop
     {
         private static readonly List<(MonoBehaviour, MethodInfo)> Behaviours = new List<(MonoBehaviour, MethodInfo)>();
+
+        /// <summary>
+        /// The engine's context of the main thread: awaits and Progress reports made on it go on there.
+        /// </summary>
+        public static readonly SynchronizationContext MainThreadContext = new FrameContext();
+
+        private class FrameContext : SynchronizationContext
+        {
+            internal readonly ConcurrentQueue<(SendOrPostCallback, object)> Posted = new ConcurrentQueue<(SendOrPostCallback, object)>();
+
+            public override void Post(SendOrPostCallback callback, object state) => Posted.Enqueue((callback, state));
+        }
 
         internal static void Add(MonoBehaviour behaviour)
         {
@@ -61,6 +76,9 @@ namespace UnityEngine
 
         public static void RunFrame()
         {
+            var posted = ((FrameContext)MainThreadContext).Posted;
+            for (var count = posted.Count; count > 0 && posted.TryDequeue(out var work); count--)
+                work.Item1(work.Item2);
             (MonoBehaviour, MethodInfo)[] behaviours;
             lock (Behaviours) behaviours = Behaviours.ToArray();
             foreach (var (behaviour, update) in behaviours)

@@ -8,7 +8,7 @@ namespace UnityEngine
 {
     public static class Resources
     {
-        internal static readonly JsonSerializerOptions Json = new JsonSerializerOptions { IncludeFields = true };
+        internal static readonly JsonSerializerOptions Json = new JsonSerializerOptions { IncludeFields = true, Converters = { new System.Text.Json.Serialization.JsonStringEnumConverter() } };
 
         public static T Load<T>(string path) where T : Object
         {

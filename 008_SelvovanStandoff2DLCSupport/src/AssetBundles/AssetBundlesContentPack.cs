@@ -18,11 +18,43 @@ namespace Selvovan.Standoff2.DLCSupport.AssetBundles
 		private Dictionary<string, object> _assetsCache;
 		private Dictionary<string, Task> _tasksCache;
 
-		public IContentEntry ContentEntry => null;
+		public AssetBundlesContentPack(IContentEntry contentEntry, AssetBundlesDLCInstanceBase dlcInstance, Dictionary<string, ContentMappingEntry> contentMapping)
+		{
+			_contentEntry = contentEntry;
+			_dlcInstance = dlcInstance;
+			_contentMapping = contentMapping;
+			_assetsCache = new Dictionary<string, object>();
+			_tasksCache = new Dictionary<string, Task>();
+		}
 
+		public IContentEntry ContentEntry => _contentEntry;
+
+		/// <summary>
+		/// The cached asset, else the load already running, else a new load; either way the asset's
+		/// bundle is referenced for the caller's lifetime.
+		/// </summary>
 		public async Task<T> Load<T>(string address, Lifetime lifetime) where T : UnityEngine.Object
 		{
-			return null;
+			var entry = _contentMapping[address];
+			if (_tasksCache.TryGetValue(entry.Path, out var running))
+			{
+				await running;
+			}
+			if (_assetsCache.TryGetValue(entry.Path, out var cached))
+			{
+				await _dlcInstance.LoadContentBundle(entry.Group, lifetime);
+				return cached as T;
+			}
+			var task = LoadHelper<T>(entry, lifetime);
+			_tasksCache[entry.Path] = task;
+			try
+			{
+				return await task;
+			}
+			finally
+			{
+				_tasksCache.Remove(entry.Path);
+			}
 		}
 
 		/// <summary>
@@ -33,8 +65,10 @@ namespace Selvovan.Standoff2.DLCSupport.AssetBundles
 		private async Task<T> LoadHelper<T>(ContentMappingEntry entry, Lifetime lifetime) where T : class
 		{
 			var val = await _dlcInstance.LoadContentBundle(entry.Group, lifetime);
-			AssetBundleRequest assetBundleRequest = val.LoadAssetAsync<T>(entry.Path);
+			AssetBundleRequest assetBundleRequest = val.LoadAssetAsync(entry.Path, typeof(T));
 			await assetBundleRequest;
+			// Once the bundle is unloaded the asset is gone, so the next request loads it again.
+			val.Lifetime.OnTermination(() => _assetsCache.Remove(entry.Path));
 			// A failed load or a type mismatch yields null, and that null is still cached and
 			// referenced.
 			T val2 = assetBundleRequest.asset as T;
@@ -45,7 +79,7 @@ namespace Selvovan.Standoff2.DLCSupport.AssetBundles
 
 		public bool Contains(string path)
 		{
-			return false;
+			return _contentMapping.ContainsKey(path);
 		}
 	}
 }

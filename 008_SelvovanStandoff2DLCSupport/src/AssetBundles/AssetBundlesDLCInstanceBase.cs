@@ -19,13 +19,23 @@ namespace Selvovan.Standoff2.DLCSupport.AssetBundles
 		protected readonly LifetimeDefinition _lifetimeDefinition;
 		private readonly DLCDefinition _definition;
 
-		public DLCDefinition Definition => null;
+		protected AssetBundlesDLCInstanceBase(DLCDefinition definition)
+		{
+			_definition = definition;
+			_loadTasks = new Dictionary<string, Task>();
+			IdToContentPackMapping = new Dictionary<string, IContentPack<IContentEntry>>();
+			AssetBundleInstances = new Dictionary<string, AssetBundleInstance>();
+			SceneToBundleIdMapping = new Dictionary<string, string>();
+			_lifetimeDefinition = new LifetimeDefinition();
+		}
+
+		public DLCDefinition Definition => _definition;
 
 		public abstract AssetBundleInfo[] IncludedBundles { get; }
 
 		public abstract DownloadState DownloadState { get; }
 
-		public IReadOnlyCollection<IContentPack<IContentEntry>> ContentPacks => null;
+		public IReadOnlyCollection<IContentPack<IContentEntry>> ContentPacks => IdToContentPackMapping.Values;
 
 		public abstract Task RefreshDownloadState();
 
@@ -46,7 +56,7 @@ namespace Selvovan.Standoff2.DLCSupport.AssetBundles
 				// Loading with dependencies keeps each bundle referenced for this instance's whole
 				// lifetime, not just for the scan.
 				IAssetBundle ab = await LoadBundleWithDependenciesAsync(val2.id, _lifetimeDefinition.Lifetime);
-				AssetBundleRequest iter = ab.LoadAllAssetsAsync();
+				AssetBundleRequest iter = ab.LoadAllAssetsAsync<UnityEngine.Object>();
 				await iter;
 				// Definitions and Content bundles are scanned; Scenes and SharedContent bundles
 				// are skipped.
@@ -58,13 +68,32 @@ namespace Selvovan.Standoff2.DLCSupport.AssetBundles
 		{
 		}
 
+		/// <summary>
+		/// Makes a content pack for each content entry whose id a ContentMapping among the same
+		/// assets targets.
+		/// </summary>
 		private void CreateContentPacks(UnityEngine.Object[] assets)
 		{
+			Dictionary<string, Dictionary<string, ContentMappingEntry>> mappings = CollectContentMappings(assets);
+			foreach (IContentEntry entry in assets.OfType<IContentEntry>())
+			{
+				if (mappings.TryGetValue(entry.ContentId, out Dictionary<string, ContentMappingEntry> mapping))
+				{
+					IdToContentPackMapping[entry.ContentId] = new AssetBundlesContentPack<IContentEntry>(entry, this, mapping);
+				}
+			}
 		}
 
 		private Dictionary<string, Dictionary<string, ContentMappingEntry>> CollectContentMappings(UnityEngine.Object[] assets)
 		{
-			Dictionary<string, Dictionary<string, ContentMappingEntry>> result = default(Dictionary<string, Dictionary<string, ContentMappingEntry>>);
+			Dictionary<string, Dictionary<string, ContentMappingEntry>> result = new Dictionary<string, Dictionary<string, ContentMappingEntry>>();
+			foreach (ContentMapping contentMapping in assets.OfType<ContentMapping>())
+			{
+				foreach (string contentId in contentMapping.TargetContentIds)
+				{
+					result[contentId] = contentMapping.GetMapping();
+				}
+			}
 			return result;
 		}
 
@@ -77,7 +106,7 @@ namespace Selvovan.Standoff2.DLCSupport.AssetBundles
 		public async Task<IAssetBundle> LoadBundleWithDependenciesAsync(string id, Lifetime lifetime)
 		{
 			AssetBundleInstance ab;
-			LifetimeDefinition ltDef;
+			LifetimeDefinition ltDef = null;
 			// A concurrent request for the same id waits on the running load instead of starting a
 			// second one.
 			if (_loadTasks.TryGetValue(id, out Task value))
@@ -88,7 +117,7 @@ namespace Selvovan.Standoff2.DLCSupport.AssetBundles
 			{
 				ab = GetInstance(id);
 				// A child of the caller's lifetime holds the bundle only while this load finishes;
-				// it is terminated right after, leaving the caller's own reference below.
+				// it is terminated once the caller's own reference below is taken.
 				ltDef = new LifetimeDefinition(lifetime);
 				Task loadTask = LoadWithDependenciesInternal(id);
 				_loadTasks[id] = loadTask;
@@ -100,7 +129,6 @@ namespace Selvovan.Standoff2.DLCSupport.AssetBundles
 				{
 					Reference(ltDef.Lifetime, id);
 				}
-				ltDef.Terminate();
 			}
 			// Re-read after either branch, since the waited-on load may have failed; null is
 			// returned unless the state is Loaded.
@@ -108,8 +136,10 @@ namespace Selvovan.Standoff2.DLCSupport.AssetBundles
 			if (ab.State == AssetBundleState.Loaded)
 			{
 				Reference(lifetime, id);
+				ltDef?.Terminate();
 				return ab.AssetBundle;
 			}
+			ltDef?.Terminate();
 			return null;
 		}
 
@@ -120,13 +150,50 @@ namespace Selvovan.Standoff2.DLCSupport.AssetBundles
 			// when it loads.
 			foreach (string current in instance.Manifest.Dependencies)
 			{
-				await LoadBundle(current);
+				await LoadInstance(current);
 			}
-			await LoadBundle(id);
+			await LoadInstance(id);
 		}
 
+		/// <summary>
+		/// Records in the bundle's instance what LoadBundle gives; a loaded bundle is not loaded again.
+		/// </summary>
+		private async Task LoadInstance(string id)
+		{
+			AssetBundleInstance instance = GetInstance(id);
+			if (instance.State == AssetBundleState.Loaded)
+			{
+				return;
+			}
+			instance.State = AssetBundleState.Loading;
+			UnityEngine.AssetBundle assetBundle = await LoadBundle(id);
+			instance.AssetBundle = assetBundle != null ? new LoadedAssetBundle(assetBundle) : null;
+			instance.State = assetBundle != null ? AssetBundleState.Loaded : AssetBundleState.Unloaded;
+		}
+
+		/// <summary>
+		/// Keeps the bundle and its dependencies loaded while the lifetime lives; the bundle is
+		/// unloaded when the last lifetime that referenced it ends.
+		/// </summary>
 		private void Reference(Lifetime lifetime, string group)
 		{
+			AssetBundleInstance instance = GetInstance(group);
+			instance.References++;
+			foreach (string dependency in instance.Manifest.Dependencies)
+			{
+				Reference(lifetime, dependency);
+			}
+			lifetime.OnTermination(() =>
+			{
+				if (--instance.References > 0)
+				{
+					return;
+				}
+				instance.State = AssetBundleState.Unloading;
+				instance.AssetBundle?.Unload();
+				instance.AssetBundle = null;
+				instance.State = AssetBundleState.Unloaded;
+			});
 		}
 
 		public void ReferenceContent(Lifetime lifetime, string id)
@@ -135,17 +202,25 @@ namespace Selvovan.Standoff2.DLCSupport.AssetBundles
 
 		private AssetBundleInstance GetInstance(string id)
 		{
-			AssetBundleInstance result = default(AssetBundleInstance);
+			if (!AssetBundleInstances.TryGetValue(id, out AssetBundleInstance result))
+			{
+				result = new AssetBundleInstance { Manifest = IncludedBundles.First(info => info.id == id) };
+				AssetBundleInstances[id] = result;
+			}
 			return result;
 		}
 
+		/// <summary>
+		/// A group's content lives in the included bundle that bears the group's name.
+		/// </summary>
 		private string GetContentBundleId(string group)
 		{
-			return null;
+			return IncludedBundles.First(info => info.id == group).id;
 		}
 
 		public void Dispose()
 		{
+			_lifetimeDefinition.Terminate();
 		}
 	}
 }

@@ -11,5 +11,10 @@ namespace Selvovan.Standoff2.DLCSupport.Exceptions
 	    /// Identifies which content pack was expected but absent.
 	    /// </summary>
 	    public readonly string ContentId;
+
+	    public ContentPackNotFoundException(string contentId) : base($"No content pack serves '{contentId}'")
+	    {
+		    ContentId = contentId;
+	    }
     }
 }

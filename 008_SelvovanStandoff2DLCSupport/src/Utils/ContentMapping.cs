@@ -10,7 +10,7 @@ namespace Selvovan.Standoff2.DLCSupport.Utils
         public List<string> TargetContentIds;
 
         /// <summary>
-        /// Builds a lookup keyed by PreContentId. Duplicate keys make Dictionary.Add throw, and a
+        /// Builds a lookup keyed by Address. Duplicate keys make Dictionary.Add throw, and a
         /// null Mappings list fails on Count.
         /// </summary>
         public Dictionary<string, ContentMappingEntry> GetMapping()
@@ -18,7 +18,7 @@ namespace Selvovan.Standoff2.DLCSupport.Utils
             var entryMapping = new Dictionary<string, ContentMappingEntry>(Mappings.Count);
             foreach (var entry in Mappings)
             {
-                entryMapping.Add(entry.PreContentId, entry);
+                entryMapping.Add(entry.Address, entry);
             }
 
             return entryMapping;
