@@ -118,9 +118,10 @@ namespace Selvovan.Standoff2.DLCSupport
                         loadProgress.Report(currentLocalProgress + bytes);
                         progress.Report(loadProgress);
                     };
-                    ulong resultDownloadedSize = await dlc.FetchDownloadSize(RequiredState(dlc));
-                    await dlc.UpdateDownloadState(RequiredState(dlc), ct, downloadProgress);
-                    downloadedDlCInstances.Add((dlc, RequiredState(dlc), resultDownloadedSize));
+                    var requiredState = RequiredState(dlc);
+                    ulong resultDownloadedSize = await dlc.FetchDownloadSize(requiredState);
+                    await dlc.UpdateDownloadState(requiredState, ct, downloadProgress);
+                    downloadedDlCInstances.Add((dlc, requiredState, resultDownloadedSize));
                     totalSize += resultDownloadedSize;
                 }
             }
