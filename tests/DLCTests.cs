@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Threading.Tasks;
 using Example;
 using JetBrains.Lifetimes;
 using Selvovan.Standoff2.DLCSupport;
@@ -58,7 +59,9 @@ namespace Tests
         [Fact]
         public void RequiredDLCNeedsFullContentAndOnDemandOnlyDefinitions()
         {
-            Assert.Equal(Bytes("dragon-definitions", "dragon-skins", "dragon-materials", "winter-definitions"), RequiredSize());
+            var required = Bytes("dragon-definitions", "dragon-skins", "dragon-materials", "winter-definitions");
+            // Asked together, before the providers are set up: both wait for that setup.
+            Assert.Equal(new[] { required, required }, Program.Run(() => Task.WhenAll(_service.FetchRequiredContentDownloadSize(default), _service.FetchRequiredContentDownloadSize(default))));
             DownloadAndRefresh();
             Assert.Equal(new[] { DownloadState.FullContent, DownloadState.Definitions }, _provider.AvailableDLC.Cast<FolderDLCInstance>().Select(d => d.DownloadState));
             Assert.False(File.Exists(Path.Combine(_local, "winter", "winter-skins.bundle")));
@@ -72,6 +75,8 @@ namespace Tests
             Assert.Equal(Bytes("dragon-definitions", "dragon-skins", "dragon-materials", "winter-definitions"), RequiredSize());
             Program.Run(() => _service.DownloadRequiredContent(default, null));
             Assert.Empty(Directory.GetFiles(second, "*", SearchOption.AllDirectories));
+            // The copy that was not downloaded loads no bundle, and its scan passes over it.
+            Program.Run(() => _service.Refresh());
         }
 
         [Fact]
@@ -94,6 +99,16 @@ namespace Tests
             Assert.True(skins.Lifetime.IsAlive && materials.Lifetime.IsAlive);
             second.Terminate();
             Assert.False(skins.Lifetime.IsAlive || materials.Lifetime.IsAlive);
+
+            // A bundle that fails to load gives its error, then no asset while it is missing, and
+            // the asset again once it is back.
+            var skinsFile = Path.Combine(_local, "dragon", "dragon-skins.bundle");
+            var skinsData = File.ReadAllText(skinsFile);
+            File.WriteAllText(skinsFile, "not a bundle");
+            Assert.ThrowsAny<Exception>(() => Program.Run(() => pack.Load<DLCAsset>("skins/dragon-rifle", Lifetime.Eternal)));
+            File.Delete(skinsFile);
+            Assert.Null(Program.Run(() => pack.Load<DLCAsset>("skins/dragon-rifle", Lifetime.Eternal)));
+            File.WriteAllText(skinsFile, skinsData);
 
             var reloaded = Program.Run(() => pack.Load<DLCAsset>("skins/dragon-rifle", Lifetime.Eternal));
             Assert.NotSame(asset, reloaded);

@@ -24,7 +24,7 @@ namespace Selvovan.Standoff2.DLCSupport
         private readonly Dictionary<string, IContentPack<IContentEntry>> _actualContentPacks;
         private readonly SemaphoreSlim _refreshContentSemaphore;
 
-        private bool _providersInitialized;
+        private Task _providersInitialization;
 
         public DLCService()
         {
@@ -59,14 +59,13 @@ namespace Selvovan.Standoff2.DLCSupport
 
         private async Task InitProviders()
         {
-            // The flag is set before awaiting, so a second caller during setup returns at once
-            // without waiting for the providers to finish Init.
-            if (_providersInitialized)
+            // The setup starts once; a second caller during setup waits for the providers to
+            // finish it too.
+            if (_providersInitialization == null)
             {
-                return;
+                _providersInitialization = Task.WhenAll(_providers.Select(p => p.provider.UpdateAvailableInstances()));
             }
-            _providersInitialized = true;
-            await Task.WhenAll(_providers.Select(p => p.provider.UpdateAvailableInstances()));
+            await _providersInitialization;
         }
 
         public async Task<ulong> FetchRequiredContentDownloadSize(CancellationToken ct)
@@ -171,12 +170,11 @@ namespace Selvovan.Standoff2.DLCSupport
 
             // Update data in IDLCInstance
             _actualDlCInstances.Clear();
-            // Later providers overwrite earlier ones with the same id, so the last provider in
-            // list order wins here.
+            // The first provider in list order wins for an id, as in the size and download.
             foreach (var (provider, _) in _providers)
             foreach (var dlc in provider.AvailableDLC)
             {
-                _actualDlCInstances[dlc.Definition.Id] = dlc;
+                _actualDlCInstances.TryAdd(dlc.Definition.Id, dlc);
             }
 
             // Serve the content packs of the current instances

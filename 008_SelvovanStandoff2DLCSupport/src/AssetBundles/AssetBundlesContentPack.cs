@@ -65,6 +65,11 @@ namespace Selvovan.Standoff2.DLCSupport.AssetBundles
 		private async Task<T> LoadHelper<T>(ContentMappingEntry entry, Lifetime lifetime) where T : class
 		{
 			var val = await _dlcInstance.LoadContentBundle(entry.Group, lifetime);
+			// A bundle that fails to load yields null, as a failed asset load does.
+			if (val == null)
+			{
+				return null;
+			}
 			AssetBundleRequest assetBundleRequest = val.LoadAssetAsync(entry.Path, typeof(T));
 			await assetBundleRequest;
 			// Once the bundle is unloaded the asset is gone, so the next request loads it again.

@@ -56,6 +56,11 @@ namespace Selvovan.Standoff2.DLCSupport.AssetBundles
 				// Loading with dependencies keeps each bundle referenced for this instance's whole
 				// lifetime, not just for the scan.
 				IAssetBundle ab = await LoadBundleWithDependenciesAsync(val2.id, _lifetimeDefinition.Lifetime);
+				// A bundle that does not load (not downloaded yet) has no content to scan.
+				if (ab == null)
+				{
+					continue;
+				}
 				AssetBundleRequest iter = ab.LoadAllAssetsAsync<UnityEngine.Object>();
 				await iter;
 				// Definitions and Content bundles are scanned; Scenes and SharedContent bundles
@@ -121,10 +126,21 @@ namespace Selvovan.Standoff2.DLCSupport.AssetBundles
 				ltDef = new LifetimeDefinition(lifetime);
 				Task loadTask = LoadWithDependenciesInternal(id);
 				_loadTasks[id] = loadTask;
-				await loadTask;
-				// Removed once done, so a later request re-checks the state instead of awaiting a
-				// finished task.
-				_loadTasks.Remove(id);
+				try
+				{
+					await loadTask;
+				}
+				catch
+				{
+					ltDef.Terminate();
+					throw;
+				}
+				finally
+				{
+					// Removed once done or failed, so a later request re-checks the state instead of
+					// awaiting a finished task.
+					_loadTasks.Remove(id);
+				}
 				if (ab.State == AssetBundleState.Loaded)
 				{
 					Reference(ltDef.Lifetime, id);
