@@ -20,7 +20,7 @@ namespace Selvovan.Standoff2.DLCSupport
         private readonly SceneManagerBoundLifeTimeHolder _sceneLifeTimeHolder;
 
         private readonly List<IContentEntry> _actualContentEntries;
-        private readonly Dictionary<string, IDLCInstance> _actualDlCInstances;
+        private readonly Dictionary<string, IDLCInstance> _actualDLCInstances;
         private readonly Dictionary<string, IContentPack<IContentEntry>> _actualContentPacks;
         private readonly SemaphoreSlim _refreshContentSemaphore;
 
@@ -30,7 +30,7 @@ namespace Selvovan.Standoff2.DLCSupport
         {
             _providers = new List<(IDLCProvider provider, int priority)>();
             _actualContentEntries = new List<IContentEntry>();
-            _actualDlCInstances = new Dictionary<string, IDLCInstance>();
+            _actualDLCInstances = new Dictionary<string, IDLCInstance>();
             _actualContentPacks = new Dictionary<string, IContentPack<IContentEntry>>();
             _refreshContentSemaphore = new SemaphoreSlim(1, 1);
         }
@@ -73,13 +73,13 @@ namespace Selvovan.Standoff2.DLCSupport
             await InitProviders();
             // Ids already seen are skipped, so a package offered by several providers is counted
             // once, by the first provider in list order.
-            var checkedDlC = new HashSet<string>();
+            var checkedDLC = new HashSet<string>();
             ulong totalSize = 0;
             foreach (var (provider, _) in _providers)
             {
                 foreach (IDLCInstance dlc in provider.AvailableDLC)
                 {
-                    if (!checkedDlC.Add(dlc.Definition.Id))
+                    if (!checkedDLC.Add(dlc.Definition.Id))
                     {
                         continue;
                     }
@@ -96,14 +96,14 @@ namespace Selvovan.Standoff2.DLCSupport
             // A caller may pass null progress; a sink that nobody observes is used instead.
             progress ??= new Progress<LoadProgress>();
             var loadProgress = new LoadProgress(null);
-            var downloadedDlCInstances = new List<(IDLCInstance, DownloadState, ulong)>();
-            var checkedDlC = new HashSet<string>();
+            var downloadedDLCInstances = new List<(IDLCInstance, DownloadState, ulong)>();
+            var checkedDLC = new HashSet<string>();
             ulong totalSize = 0;
             foreach (var (provider, _) in _providers)
             {
                 foreach (var dlc in provider.AvailableDLC)
                 {
-                    if (!checkedDlC.Add(dlc.Definition.Id))
+                    if (!checkedDLC.Add(dlc.Definition.Id))
                     {
                         continue;
                     }
@@ -120,7 +120,7 @@ namespace Selvovan.Standoff2.DLCSupport
                     var requiredState = RequiredState(dlc);
                     ulong resultDownloadedSize = await dlc.FetchDownloadSize(requiredState);
                     await dlc.UpdateDownloadState(requiredState, ct, downloadProgress);
-                    downloadedDlCInstances.Add((dlc, requiredState, resultDownloadedSize));
+                    downloadedDLCInstances.Add((dlc, requiredState, resultDownloadedSize));
                     totalSize += resultDownloadedSize;
                 }
             }
@@ -169,17 +169,17 @@ namespace Selvovan.Standoff2.DLCSupport
             await Task.WhenAll(refreshTasks);
 
             // Update data in IDLCInstance
-            _actualDlCInstances.Clear();
+            _actualDLCInstances.Clear();
             // The first provider in list order wins for an id, as in the size and download.
             foreach (var (provider, _) in _providers)
             foreach (var dlc in provider.AvailableDLC)
             {
-                _actualDlCInstances.TryAdd(dlc.Definition.Id, dlc);
+                _actualDLCInstances.TryAdd(dlc.Definition.Id, dlc);
             }
 
             // Serve the content packs of the current instances
             _actualContentPacks.Clear();
-            foreach (var dlc in _actualDlCInstances.Values)
+            foreach (var dlc in _actualDLCInstances.Values)
             foreach (var contentPack in dlc.ContentPacks)
             {
                 _actualContentPacks[contentPack.ContentEntry.ContentId] = contentPack;

@@ -8,7 +8,7 @@ using UnityEngine;
 
 namespace Selvovan.Standoff2.DLCSupport.AssetBundles
 {
-	public class AssetBundlesContentPack<T> : IContentPack<T> where T : IContentEntry
+	public class AssetBundlesContentPack<TEntry> : IContentPack<TEntry> where TEntry : IContentEntry
 	{
 		private readonly IContentEntry _contentEntry;
 
@@ -64,22 +64,22 @@ namespace Selvovan.Standoff2.DLCSupport.AssetBundles
 		/// </summary>
 		private async Task<T> LoadHelper<T>(ContentMappingEntry entry, Lifetime lifetime) where T : class
 		{
-			var val = await _dlcInstance.LoadContentBundle(entry.Group, lifetime);
+			var bundle = await _dlcInstance.LoadContentBundle(entry.Group, lifetime);
 			// A bundle that fails to load yields null, as a failed asset load does.
-			if (val == null)
+			if (bundle == null)
 			{
 				return null;
 			}
-			AssetBundleRequest assetBundleRequest = val.LoadAssetAsync(entry.Path, typeof(T));
+			AssetBundleRequest assetBundleRequest = bundle.LoadAssetAsync(entry.Path, typeof(T));
 			await assetBundleRequest;
 			// Once the bundle is unloaded the asset is gone, so the next request loads it again.
-			val.Lifetime.OnTermination(() => _assetsCache.Remove(entry.Path));
+			bundle.Lifetime.OnTermination(() => _assetsCache.Remove(entry.Path));
 			// A failed load or a type mismatch yields null, and that null is still cached and
 			// referenced.
-			T val2 = assetBundleRequest.asset as T;
-			_assetsCache[entry.Path] = val2;
+			T asset = assetBundleRequest.asset as T;
+			_assetsCache[entry.Path] = asset;
 			_dlcInstance.ReferenceContent(lifetime, GetType().Name + "#" + entry.Path);
-			return val2;
+			return asset;
 		}
 
 		public bool Contains(string path)

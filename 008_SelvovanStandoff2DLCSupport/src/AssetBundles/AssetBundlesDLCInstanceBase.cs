@@ -51,21 +51,21 @@ namespace Selvovan.Standoff2.DLCSupport.AssetBundles
 			IEnumerable<AssetBundleInfo> bundles = from info in IncludedBundles
 			where info.type == AssetBundleType.Definitions || info.type == AssetBundleType.Content
 			select info;
-			foreach (AssetBundleInfo val2 in bundles)
+			foreach (AssetBundleInfo bundleInfo in bundles)
 			{
 				// Loading with dependencies keeps each bundle referenced for this instance's whole
 				// lifetime, not just for the scan.
-				IAssetBundle ab = await LoadBundleWithDependenciesAsync(val2.id, _lifetimeDefinition.Lifetime);
+				IAssetBundle ab = await LoadBundleWithDependenciesAsync(bundleInfo.id, _lifetimeDefinition.Lifetime);
 				// A bundle that does not load (not downloaded yet) has no content to scan.
 				if (ab == null)
 				{
 					continue;
 				}
-				AssetBundleRequest iter = ab.LoadAllAssetsAsync<UnityEngine.Object>();
-				await iter;
+				AssetBundleRequest assetsRequest = ab.LoadAllAssetsAsync<UnityEngine.Object>();
+				await assetsRequest;
 				// Definitions and Content bundles are scanned; Scenes and SharedContent bundles
 				// are skipped.
-				CreateContentPacks(iter.allAssets);
+				CreateContentPacks(assetsRequest.allAssets);
 			}
 		}
 
@@ -114,9 +114,9 @@ namespace Selvovan.Standoff2.DLCSupport.AssetBundles
 			LifetimeDefinition ltDef = null;
 			// A concurrent request for the same id waits on the running load instead of starting a
 			// second one.
-			if (_loadTasks.TryGetValue(id, out Task value))
+			if (_loadTasks.TryGetValue(id, out Task runningLoad))
 			{
-				await value;
+				await runningLoad;
 			}
 			else
 			{
@@ -164,9 +164,9 @@ namespace Selvovan.Standoff2.DLCSupport.AssetBundles
 			AssetBundleInstance instance = GetInstance(id);
 			// Dependencies load one at a time and before the bundle itself, so they are present
 			// when it loads.
-			foreach (string current in instance.Manifest.Dependencies)
+			foreach (string dependency in instance.Manifest.Dependencies)
 			{
-				await LoadInstance(current);
+				await LoadInstance(dependency);
 			}
 			await LoadInstance(id);
 		}
@@ -191,9 +191,9 @@ namespace Selvovan.Standoff2.DLCSupport.AssetBundles
 		/// Keeps the bundle and its dependencies loaded while the lifetime lives; the bundle is
 		/// unloaded when the last lifetime that referenced it ends.
 		/// </summary>
-		private void Reference(Lifetime lifetime, string group)
+		private void Reference(Lifetime lifetime, string id)
 		{
-			AssetBundleInstance instance = GetInstance(group);
+			AssetBundleInstance instance = GetInstance(id);
 			instance.References++;
 			foreach (string dependency in instance.Manifest.Dependencies)
 			{

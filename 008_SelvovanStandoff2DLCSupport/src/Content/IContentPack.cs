@@ -28,7 +28,7 @@ namespace Selvovan.Standoff2.DLCSupport.Content
 		Task<T> Load<T>(string address, Lifetime lifetime) where T : Object;
 
 		/// <summary>
-		/// Check whether the content pack is able to thave access to the specified path
+		/// Check whether the content pack is able to have access to the specified path
 		/// </summary>
 		bool Contains(string path);
 	}

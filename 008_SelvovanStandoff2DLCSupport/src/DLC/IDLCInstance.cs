@@ -28,7 +28,7 @@ namespace Selvovan.Standoff2.DLCSupport.DLC
 	    Task RefreshDownloadState();
 
 	    /// <summary>
-	    /// Calculates approximally how much the DLC occupies more on the storage
+	    /// Calculates approximately how much the DLC occupies more on the storage
 	    /// if it is downloaded to the provided state
 	    /// </summary>
 	    Task<ulong> FetchDownloadSize(DownloadState downloadState);
