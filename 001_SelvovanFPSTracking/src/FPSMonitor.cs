@@ -77,9 +77,9 @@ namespace Selvovan.FPSTracking {
         }
         
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        private void UpdateAverageFPS(float currentFPS) {
+        private void UpdateAverageFPS(int currentFPS) {
             // Holds only the latest one-second reading, not a long-run mean.
-            _averageFPS = (int)currentFPS;
+            _averageFPS = currentFPS;
         }
         
         [MethodImpl(MethodImplOptions.AggressiveInlining)]

@@ -35,8 +35,7 @@ namespace Selvovan.Integrations.VK
 
         public static bool VKAppExists()
         {
-            bool exists = _vkApi.VKAppExists();
-            return exists;
+            return _vkApi.VKAppExists();
         }
 
         private static IVKApi _vkApi;

@@ -11,8 +11,7 @@ namespace Selvovan.Integrations.VK
         public static bool TryGetSettings(out VKSettings vkSettingsInstance)
         {
             vkSettingsInstance = Resources.Load<VKSettings>(nameof(VKSettings));
-            bool found = vkSettingsInstance != null;
-            return found;
+            return vkSettingsInstance != null;
         }
 
         public string VKAppId;

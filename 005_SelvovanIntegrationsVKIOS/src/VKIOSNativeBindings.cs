@@ -1,5 +1,4 @@
 using System;
-using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
 using AOT;
 
@@ -14,15 +13,12 @@ namespace Selvovan.Integrations.VK.IOS
 		public delegate void VKAuthSuccessCallback(string data);
 
 		[DllImport("__Internal")]
-		[MethodImpl(MethodImplOptions.PreserveSig)]
 		public static extern void VKInit(string appId);
 
 		[DllImport("__Internal")]
-		[MethodImpl(MethodImplOptions.PreserveSig)]
 		public static extern bool VKAppExists();
 
 		[DllImport("__Internal")]
-		[MethodImpl(MethodImplOptions.PreserveSig)]
 		public static extern void VKLogin(VKAuthFailedCallback onAuthFailed, VKAuthSuccessCallback onAuthSuccess);
 
 		[MonoPInvokeCallback(typeof(VKAuthFailedCallback))]

@@ -140,7 +140,7 @@ namespace Selvovan.NetCode.Serialization.Serializers
         {
             // The string is prefixed with its UTF-8 byte length, not its character count.
             var length = this.ReadInt32();
-            var result = global::System.Text.Encoding.UTF8.GetString(this._buffer, this._position, length);
+            var result = System.Text.Encoding.UTF8.GetString(this._buffer, this._position, length);
             this._position += length;
             return result;
         }
